@@ -5,7 +5,7 @@ namespace TALRELIO
 
     using System.Windows.Forms;
 
-    using TalreLio;
+    using TALRELIO;
 
     /// <summary>
     /// Menu event handlers that show information about the device held in the device field.

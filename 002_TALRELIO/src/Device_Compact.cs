@@ -13,6 +13,11 @@ namespace TALRELIO
     {
         private unsafe USB_Group* ug;
 
+        public unsafe Device_Generic_Group()
+        {
+            ug = (USB_Group*)Module1.@new((uint)sizeof(USB_Group));
+        }
+
         /// <summary>
         /// Деструктор группы
         /// </summary>

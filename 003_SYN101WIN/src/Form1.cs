@@ -355,7 +355,7 @@ namespace SYN101_WIN
             SeriesNumber = ug.sn_get(0);
             if (Debug)
                 MessageBox.Show("DEBUG Form Ini-Device Series Number Done...");
-            syn.ini(SeriesNumber);
+            syn.Initialize(SeriesNumber);
             // One log file per unit in the working directory, e.g. serial 12 gives
             // "SYN_SN12_GUI.log".
             Log = new MyLog( "SYN_SN" + syn.device_sn .ToString()+ "_GUI");
@@ -541,7 +541,7 @@ namespace SYN101_WIN
         private void _SYNCI_Click(object sender, EventArgs e)
         {
             // Setting then clearing sync gives one pulse per click.
-            syn.sync = true; syn.sync = false;
+            syn.Sync = true; syn.Sync = false;
         }
 
         private void _STROBEB_SEL_CheckedChanged(object sender, EventArgs e)
