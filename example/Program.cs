@@ -15,7 +15,7 @@ static class Program
         for (ushort i = 0; i < ug.number; i++)
             Console.WriteLine("unit SN" + ug.sn_get(i));
         SYN_API syn = new SYN_API();
-        syn.Initialize(ug.sn_get(0));
+        syn.Initialize(ug.number == 0 ? (ushort)0 : ug.sn_get(0));
 
         Console_Utilities keys = new Console_Utilities();
         keys.Command = line => Console.WriteLine(line + " -> " + syn.parser(line + "\n"));

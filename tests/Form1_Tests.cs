@@ -33,6 +33,7 @@ public class Form1_Tests
         SYN_API syn = Units.Field<SYN_API>(form, "syn");
         Units.Type(Units.Field<Channel>(form, "cha"), "_tb_Frequency", "100", "OnLeave");
         Units.Type(form, "_tb_Clock", "1000", "OnKeyDown");
+        Units.Type(form, "_tb_Clock", "", "OnLeave");
         Assert.Equal(0, syn.fpga_sfr_get(13) & 3);
         Assert.Equal(0x19999999u, syn.frequency_code_cha);
         string log = Log(form, 303);

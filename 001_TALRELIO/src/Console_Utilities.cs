@@ -84,6 +84,7 @@ namespace TALRELIO
             fn_index = 0;
 
             CurrentUserFile = file;
+            does_function_key_exist = false;
 
             // All keys are emptied before reading, so a reload replaces the macros instead of
             // adding to them.
@@ -114,7 +115,10 @@ namespace TALRELIO
                                     fn_index = 0;
                                 break;
                             default:
-                                // Key n is stored in slot n-1.
+                                // Key n is stored in slot n-1; a line outside keys 1 to FN_NUMBER
+                                // is skipped.
+                                if (fn_index < 1 || fn_index > FN_NUMBER)
+                                    break;
                                 Fn[fn_index - 1].Add(new My_Event(LINE));
                                 Talk(LINE + "\n");
                                 break;
@@ -126,6 +130,7 @@ namespace TALRELIO
             }
             catch (Exception e)
             {
+                Talk(e.Message + "\n");
             }
         }
 

@@ -347,12 +347,14 @@ namespace SYN101_WIN
             ug = new SYN_Group_API(); //ug is the overall device list to check if there is any SYN Device or not
             if (Debug)
                 MessageBox.Show("Ini ug Done!!");
+            // Index 0 is the unit this window drives, even when more are attached. With none,
+            // SeriesNumber stays 0, which opens no unit.
             if (ug.number == 0)
             {
                 MessageBox.Show("No SYN Module Exists!!");
             }
-            // Index 0 is the unit this window drives, even when more are attached.
-            SeriesNumber = ug.sn_get(0);
+            else
+                SeriesNumber = ug.sn_get(0);
             if (Debug)
                 MessageBox.Show("DEBUG Form Ini-Device Series Number Done...");
             syn.Initialize(SeriesNumber);
@@ -502,6 +504,9 @@ namespace SYN101_WIN
 
         private void Clock_Changed(object sender, EventArgs e)
         {
+            // A bad entry gets its popup and an empty one none; neither changes the clock.
+            if (Module_Control_Common_Utilities.QualifyDouble(_tb_Clock.Text))
+                return;
             ClockFrequency = 1.0e6*System.Convert.ToDouble(_tb_Clock.Text);
         }
 
