@@ -1,5 +1,5 @@
 // Stand-in for the native USB core's records: not the real driver, only the
-// fields that 002's Device_Compact.cs and Device_Generic.cs use.
+// fields that TALRELIO's Device_Compact.cs and Device_Generic.cs use.
 using System;
 
 namespace RALSANIX_USB
