@@ -337,7 +337,6 @@ namespace SYN101_WIN
         {
             if (Debug)
                 MessageBox.Show("DEBUG Form Ini");
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(Form1));
             InitializeComponent();
             if (Debug)
                 MessageBox.Show("InitializeComponent() Done!!");
@@ -405,10 +404,10 @@ namespace SYN101_WIN
             cha.syn = this.syn;
             chb.syn = this.syn;
 
-            cha.set_frequency_code = new Void_UInt32_Delegate(CHA_Freguency_Code_Chamged);
-            chb.set_frequency_code = new Void_UInt32_Delegate(CHB_Freguency_Code_Chamged);
-            cha.set_phase_code = new Void_UInt32_Delegate(CHA_Phase_Code_Chamged);
-            chb.set_phase_code = new Void_UInt32_Delegate(CHB_Phase_Code_Chamged);
+            cha.set_frequency_code = new Void_UInt32_Delegate(CHA_Frequency_Code_Changed);
+            chb.set_frequency_code = new Void_UInt32_Delegate(CHB_Frequency_Code_Changed);
+            cha.set_phase_code = new Void_UInt32_Delegate(CHA_Phase_Code_Changed);
+            chb.set_phase_code = new Void_UInt32_Delegate(CHB_Phase_Code_Changed);
 
         }
         /// <summary>
@@ -514,30 +513,30 @@ namespace SYN101_WIN
         private void _tb_Clock_KeyDown(object sender, KeyEventArgs e)
         {
             // Enter applies the clock without leaving the box; leaving it applies the clock too.
-            if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return)
             {
                 Clock_Changed(sender, e);
             }
         }
 
-        private void CHA_Freguency_Code_Chamged(UInt32 x)
+        private void CHA_Frequency_Code_Changed(UInt32 x)
         {
             syn.frequency_code_cha = x;
             // Codes are logged in hex, e.g. 2147483648 shows as "80000000".
             Log.message("Channel A Frequency Code -> " + x.ToString("X") + "\n");
         }
-        private void CHB_Freguency_Code_Chamged(UInt32 x)
+        private void CHB_Frequency_Code_Changed(UInt32 x)
         {
             syn.frequency_code_chb = x;
             Log.message("Channel B Frequency Code -> " + x.ToString("X") + "\n");
         }
 
-        private void CHA_Phase_Code_Chamged(UInt32 x)
+        private void CHA_Phase_Code_Changed(UInt32 x)
         {
             syn.phase_code_cha = x;
             Log.message("Channel A Phase Code -> " + x.ToString("X") + "\n");
         }
-        private void CHB_Phase_Code_Chamged(UInt32 x)
+        private void CHB_Phase_Code_Changed(UInt32 x)
         {
             syn.phase_code_chb = x;
             Log.message("Channel B Phase Code -> " + x.ToString("X") + "\n");

@@ -139,15 +139,12 @@ namespace TALRELIO
         /// </summary>
         public void Fn_Click(int i)
         {
-            My_Event E;
-
             if (i == (FN_NUMBER-1))   // Last Function Shall Reload The File
                 ini_Fn();
             else
             {
-                foreach (object o in Fn[i])
+                foreach (My_Event E in Fn[i])
                 {
-                    E = (My_Event)o;
                     Event_Interpreter(E.s);
                 }
             }

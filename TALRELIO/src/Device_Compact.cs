@@ -264,13 +264,13 @@ namespace TALRELIO
         internal unsafe UInt32 module_id
         {
             get { return device->module_id; }
-            set { device->module_id = (uint)value; }
+            set { device->module_id = value; }
         }
 
         internal unsafe UInt32 module_id_sub
         {
             get { return device->module_id_sub; }
-            set { device->module_id_sub = (uint)value; }
+            set { device->module_id_sub = value; }
         }
 
         internal unsafe UInt32 module_build
@@ -379,11 +379,11 @@ namespace TALRELIO
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]Boolean disposing)
         {
-            // Only the disposing path calls bgf; a call with false releases nothing.
+            // Only the disposing path calls device_destruct; a call with false releases nothing.
             if (disposing == true)
             {
                 // Управляемые ресурсы освобождены
-                bgf();
+                device_destruct();
             }
         }
 

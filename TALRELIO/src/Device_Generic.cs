@@ -111,7 +111,7 @@ namespace TALRELIO
         /// <summary>
         /// Closes the unit and frees its record.
         /// </summary>
-        public unsafe void bgf()
+        public unsafe void device_destruct()
         {
             Module1.module_close(device);
             Module1.delete(API_DESCRIPTION);

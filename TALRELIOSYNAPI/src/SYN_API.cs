@@ -84,7 +84,7 @@ namespace TALRELIO.SYN_API
         private unsafe void SYN_device_destruct()
         {
             // ini_file_name is released here, so it must not be used after disposal.
-            Module1.delete((void*) this.ini_file_name);
+            Module1.delete(this.ini_file_name);
             this.__is_device_exist = false;
         }
 
@@ -97,7 +97,7 @@ namespace TALRELIO.SYN_API
             }
         }
 
-        private void SYN_destruct_acceleration()
+        private void SYN_device_finalize()
         {
         }
 
@@ -161,7 +161,7 @@ namespace TALRELIO.SYN_API
                 // Every path ends with the stored offset at zero, whatever value is passed.
                 double dummy = value;
                 uint den = 0x40000000;
-                dummy /= (double) ((ulong) den);
+                dummy /= den;
                 dummy = 0.0;
                 this._PHASE_OFFSET_CODE = (uint) dummy;
             }
@@ -214,11 +214,11 @@ namespace TALRELIO.SYN_API
             {
                 // Writing a new B frequency is followed by rewriting the B phase, so the phase
                 // offset current after this write is applied to the cached B phase.
-                uint previouse_code = this.phase_code_chb;
+                uint previous_code = this.phase_code_chb;
                 this.phase_offset_code = value;
                 this.vinb_set(value);
                 this._FREQUENCY_CODE_B = value;
-                this.phase_code_chb = previouse_code;
+                this.phase_code_chb = previous_code;
             }
         }
 
@@ -328,10 +328,10 @@ namespace TALRELIO.SYN_API
             uint original = x;
             // Writes the 32-bit code low byte first into registers 0x1E..0x21; for example
             // 0x12345678 gives 0x78, 0x56, 0x34, 0x12.
-            for (byte grading = 0; grading < 4; grading = (byte)(grading + 1))
+            for (byte offset = 0; offset < 4; offset++)
             {
-                byte chip_datas = (byte)(x & 0xff);
-                base.fpga_sfr_set((byte) (0x1e + grading), chip_datas);
+                byte chip_data = (byte)(x & 0xff);
+                base.fpga_sfr_set((byte) (0x1e + offset), chip_data);
                 x = x >> 8;
             }
             // Caches the unmasked value so reset_strobe can replay it.
@@ -343,11 +343,11 @@ namespace TALRELIO.SYN_API
             uint original = x;
             // Only 12 bits of a phase code reach the board: the low byte to 0x22 and the next four
             // bits to 0x23. Higher bits are dropped, though the full value is cached.
-            byte chip_datas = (byte)(x & 0xff);
-            base.fpga_sfr_set(0x22, chip_datas);
+            byte chip_data = (byte)(x & 0xff);
+            base.fpga_sfr_set(0x22, chip_data);
             x = x >> 8;
-            chip_datas = (byte)(x & 15);
-            base.fpga_sfr_set(0x23, chip_datas);
+            chip_data = (byte)(x & 15);
+            base.fpga_sfr_set(0x23, chip_data);
             this._pina = original;
         }
 
@@ -355,10 +355,10 @@ namespace TALRELIO.SYN_API
         {
             uint original = x;
             // Same little-endian layout as channel A, into registers 40..43.
-            for (byte grading = 0; grading < 4; grading = (byte)(grading + 1))
+            for (byte offset = 0; offset < 4; offset++)
             {
-                byte chip_datas = (byte)(x & 0xff);
-                base.fpga_sfr_set((byte) (40 + grading), chip_datas);
+                byte chip_data = (byte)(x & 0xff);
+                base.fpga_sfr_set((byte) (40 + offset), chip_data);
                 x = x >> 8;
             }
             this._vinb = original;
@@ -368,11 +368,11 @@ namespace TALRELIO.SYN_API
         {
             uint original = x;
             // Channel B phase uses registers 0x2C (low byte) and 0x2D (next four bits).
-            byte chip_datas = (byte)(x & 0xff);
-            base.fpga_sfr_set(0x2c, chip_datas);
+            byte chip_data = (byte)(x & 0xff);
+            base.fpga_sfr_set(0x2c, chip_data);
             x = x >> 8;
-            chip_datas = (byte)(x & 15);
-            base.fpga_sfr_set(0x2d, chip_datas);
+            chip_data = (byte)(x & 15);
+            base.fpga_sfr_set(0x2d, chip_data);
             this._pinb = original;
         }
 
@@ -568,7 +568,7 @@ namespace TALRELIO.SYN_API
             {
                 try
                 {
-                    this.SYN_destruct_acceleration();
+                    this.SYN_device_finalize();
                 }
                 finally
                 {
